@@ -64,7 +64,7 @@ public class FormManager : MonoBehaviour
         if (checkIfEmpty()) return;
         SaveLocal();
         AuthManager._authInstance.SignInAnonymously();
-        Firebase.Analytics.FirebaseAnalytics.SetUserProperty(getDropDownListValue(), "Ville");
+        Firebase.Analytics.FirebaseAnalytics.SetUserProperty("Ville", getDropDownListValue());
     }
 
     private void SaveLocal()
