@@ -1,7 +1,6 @@
 // Stand-ins for Firebase Auth and Analytics; the Realtime Database reads the JSON file FIREBASE_DATABASE names.
 using System;
 using System.IO;
-using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 
@@ -41,9 +40,8 @@ namespace Firebase.Database
 
     public record DatabaseReference(string path)
     {
-        public Task<DataSnapshot> GetValueAsync() => Task.Run(() => new DataSnapshot(path.Split('/').Aggregate(
-            JsonNode.Parse(File.ReadAllText(Environment.GetEnvironmentVariable("FIREBASE_DATABASE"))),
-            (node, key) => (node as JsonObject)?[key])?.ToString()));
+        public Task<DataSnapshot> GetValueAsync() => Task.Run(() => new DataSnapshot(
+            JsonNode.Parse(File.ReadAllText(Environment.GetEnvironmentVariable("FIREBASE_DATABASE")))?[path]?.ToString()));
     }
 
     public record DataSnapshot(object Value);

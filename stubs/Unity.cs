@@ -43,9 +43,8 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        internal static readonly Dictionary<string, string> values = new();
+        public static readonly Dictionary<string, string> values = new();
         public static void SetString(string key, string value) => values[key] = value;
-        public static string GetString(string key) => values.GetValueOrDefault(key, "");
     }
 
     public static class TouchScreenKeyboard

@@ -56,8 +56,7 @@ public class FormTests
 
         fields[2].text = "f2";
         form.SubmitButton.onClick.Invoke();
-        string[] keys = { "UserName", "PhoneNumber", "Street", "City", "Merchant" };
-        Assert.Equal("f0 f1|f2|f3|Marseille|f4", string.Join("|", keys.Select(PlayerPrefs.GetString)));
+        Assert.Equal("[UserName, f0 f1], [PhoneNumber, f2], [Street, f3], [City, Marseille], [Merchant, f4]", string.Join(", ", PlayerPrefs.values));
         Assert.Contains("User property Ville: Marseille", Printed);
         Assert.True(WaitFor("[0-9a-f-]{36}"));
     }
