@@ -190,7 +190,7 @@ public class FormManager : MonoBehaviour
         // The URL opened is the string stored at the "UserAgreement" node. A failed read is only
         // logged.
         dbref.GetValueAsync().ContinueWith(task => {
-            if (task.IsFaulted)
+            if (task.IsFaulted || task.Result.Value == null)
             {
                 Debug.Log("ERROR");
             }

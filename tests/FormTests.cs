@@ -68,9 +68,12 @@ public class FormTests
         form.UserAgreementButton.onClick.Invoke();
         Assert.True(WaitFor("ERROR"));
         string file = Path.GetTempFileName();
-        File.WriteAllText(file, "{\"UserAgreement\": \"https://example.com/terms\"}");
+        File.WriteAllText(file, "{}");
         Environment.SetEnvironmentVariable("FIREBASE_DATABASE", file);
         form.UserAgreementButton.onClick.Invoke();
-        Assert.True(WaitFor("^ERROR\n.*\nOpening link: https://example.com/terms\n$"));
+        Assert.True(WaitFor("^ERROR\nERROR\n$"));
+        File.WriteAllText(file, "{\"UserAgreement\": \"https://example.com/terms\"}");
+        form.UserAgreementButton.onClick.Invoke();
+        Assert.True(WaitFor("^ERROR\nERROR\n.*\nOpening link: https://example.com/terms\n$"));
     }
 }
