@@ -108,72 +108,72 @@ public class FormManager : MonoBehaviour
     /// </summary>
     bool checkIfEmpty()
     {
-        bool flag1 = true;
+        bool empty = true;
         int counter = 0;
 
         if (NameField.GetComponent<TextManager>().checkEmpty())
         {
             NameField.GetComponent<TextManager>().ActivateOutliner();
-            flag1 = true;
+            empty = true;
         }
         else
         {
             NameField.GetComponent<TextManager>().DiactivateOutliner();
-            flag1 = false;
+            empty = false;
             counter++;
         }
 
         if (LastNameField.GetComponent<TextManager>().checkEmpty())
         {
             LastNameField.GetComponent<TextManager>().ActivateOutliner();
-            flag1 = true;
+            empty = true;
         }
         else
         {
             LastNameField.GetComponent<TextManager>().DiactivateOutliner();
-            flag1 = false;
+            empty = false;
             counter++;
         }
 
         if (PhoneNumberField.GetComponent<TextManager>().checkEmpty())
         {
             PhoneNumberField.GetComponent<TextManager>().ActivateOutliner();
-            flag1 = true;
+            empty = true;
         }
         else
         {
             PhoneNumberField.GetComponent<TextManager>().DiactivateOutliner();
-            flag1 = false;
+            empty = false;
             counter++;
         }
 
         if (StreetField.GetComponent<TextManager>().checkEmpty())
         {
             StreetField.GetComponent<TextManager>().ActivateOutliner();
-            flag1 = true;
+            empty = true;
         }
         else
         {
             StreetField.GetComponent<TextManager>().DiactivateOutliner();
-            flag1 = false;
+            empty = false;
             counter++;
         }
 
         if (merchantField.GetComponent<TextManager>().checkEmpty())
         {
             merchantField.GetComponent<TextManager>().ActivateOutliner();
-            flag1 = true;
+            empty = true;
         }
         else
         {
             merchantField.GetComponent<TextManager>().DiactivateOutliner();
-            flag1 = false;
+            empty = false;
             counter++;
         }
 
         // Counter reaches 5 only when all five fields are non-empty, which is the only way to
         // return false.
-        if (counter == 5 && !flag1)
+        if (counter == 5 && !empty)
         {
             return false;
         }
