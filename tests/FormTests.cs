@@ -45,7 +45,7 @@ public class FormTests
     public void SubmitSavesSignsInAndRecordsTheCityOnlyWhenNoFieldIsEmpty()
     {
         TextMeshProUGUI[] fields = Example.Fields(form);
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < fields.Length; i++)
         {
             fields[i].text = i == 2 ? " \u200B" : "f" + i;
         }
